@@ -1,0 +1,80 @@
+#define TRACE
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.ComponentModel;
+using TreeksLicensingLibrary2.EasyIntegration;
+
+public sealed partial class ActivationForm : Form
+{
+	/// <summary>
+	/// Holds the form and the key together so one object carries both.
+	/// </summary>
+	private sealed class ActivationState
+	{
+		public ActivationForm Form;
+
+		public string Key;
+
+		[DebuggerNonUserCode]
+		public ActivationState()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Pairs an activation result with the state it belongs to.
+	/// </summary>
+	private sealed class ActivationRequest
+	{
+		public ActivationResult Result;
+
+		public ActivationState State;
+
+		[DebuggerNonUserCode]
+		public ActivationRequest()
+		{
+		}
+	}
+
+	private IContainer components;
+
+	internal GroupBox keyGroup;
+
+	internal TextBox keyBox;
+
+	internal Label keyLabel;
+
+	internal Button activateButton;
+
+	private Label infoLabel;
+
+	internal GroupBox trialGroup;
+
+	internal Label trialLabel;
+
+	internal Button buyButton;
+
+	private PictureBox logoPictureBox;
+
+	/// <summary>
+	/// Field initializers run before the constructor body, so each form has its licence interface
+	/// before its controls exist.
+	/// </summary>
+	private TLLInterface license = new TLLInterface(ProductInfo.GetProductData(), "YOUR_LICENSE_KEY", false);
+
+	[DebuggerNonUserCode]
+	public ActivationForm()
+	{
+		this.InitializeComponent();
+	}
+
+	[DebuggerNonUserCode]
+	protected override void Dispose(bool disposing)
+	{
+		if (disposing && this.components != null)
+		{
+			this.components.Dispose();
+		}
+		base.Dispose(disposing);
+	}
+}

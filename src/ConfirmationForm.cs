@@ -1,0 +1,40 @@
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.ComponentModel;
+
+public sealed partial class ConfirmationForm : Form
+{
+	/// <summary>
+	/// Starts false until code sets it.
+	/// </summary>
+	private bool confirmed;
+
+	private IContainer components;
+
+	private Button yesButton;
+
+	private Button noButton;
+
+	private PictureBox iconPictureBox;
+
+	private Label titleLabel;
+
+	private Label messageLabel;
+
+	[DebuggerNonUserCode]
+	public ConfirmationForm()
+	{
+		this.InitializeComponent();
+	}
+
+	[DebuggerNonUserCode]
+	protected override void Dispose(bool disposing)
+	{
+		// The designer container can be null, so it is checked first.
+		if (disposing && this.components != null)
+		{
+			this.components.Dispose();
+		}
+		base.Dispose(disposing);
+	}
+}
