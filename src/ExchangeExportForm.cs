@@ -129,4 +129,22 @@ public sealed partial class ExchangeExportForm : Form
 		}
 		base.Dispose(disposing);
 	}
+
+	/// <summary>
+	/// Copies a folder node with all its FolderNode children, so the copy can sit in another
+	/// TreeView.
+	/// </summary>
+	private FolderNode CloneFolderNode(FolderNode node)
+	{
+		FolderNode copy = new FolderNode(node.Folder);
+		foreach (TreeNode child in node.Nodes)
+		{
+			FolderNode childFolder = child as FolderNode;
+			if (childFolder != null)
+			{
+				copy.Nodes.Add(this.CloneFolderNode(childFolder));
+			}
+		}
+		return copy;
+	}
 }

@@ -67,4 +67,13 @@ public sealed partial class ExchangeLoginForm : Form
 		}
 		base.Dispose(disposing);
 	}
+
+	private void SetBusy(bool busy)
+	{
+		this.textBox1.Enabled = !busy;
+		this.textBox2.Enabled = !busy;
+		this.textBox3.Enabled = !busy;
+		this.loginButton.Enabled = !busy;
+		this.Cursor = busy ? Cursors.WaitCursor : Cursors.Default;
+	}
 }
