@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -58,6 +59,7 @@ partial class ActivationForm
 		this.activateButton.Size = new Size(92, 26);
 		this.activateButton.TabIndex = 2;
 		this.activateButton.Text = "Activate";
+		this.activateButton.Click += new EventHandler(this.activateButton_Click);
 		// trialGroup
 		this.trialGroup.Controls.Add(this.trialLabel);
 		this.trialGroup.Controls.Add(this.buyButton);

@@ -1,7 +1,9 @@
 #define TRACE
+using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.ComponentModel;
+using System.Threading;
 using TreeksLicensingLibrary2.EasyIntegration;
 
 public sealed partial class ActivationForm : Form
@@ -76,5 +78,34 @@ public sealed partial class ActivationForm : Form
 			this.components.Dispose();
 		}
 		base.Dispose(disposing);
+	}
+
+	private void activateButton_Click(object sender, EventArgs e)
+	{
+		ActivationState state = new ActivationState();
+		state.Form = this;
+		state.Key = this.keyBox.Text;
+		ThreadPool.QueueUserWorkItem(ActivationForm.Activate, state);
+	}
+
+	/// <summary>
+	/// Runs off the UI thread: asks the licence server, then hands the result back to the form's
+	/// thread.
+	/// </summary>
+	private static void Activate(object state)
+	{
+		ActivationRequest request = new ActivationRequest();
+		request.State = (ActivationState)state;
+		request.Result = request.State.Form.license.ActivateLicense(request.State.Key);
+		request.State.Form.BeginInvoke(new Action<ActivationRequest>(ActivationForm.ShowActivationResult), request);
+	}
+
+	private static void ShowActivationResult(ActivationRequest request)
+	{
+		MessageBox.Show(request.State.Form, request.Result.Message, request.State.Form.Text);
+		if (request.Result.Success)
+		{
+			request.State.Form.DialogResult = DialogResult.OK;
+		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -37,12 +38,14 @@ partial class ConfirmationForm
 		this.yesButton.Size = new Size(84, 28);
 		this.yesButton.TabIndex = 3;
 		this.yesButton.Text = "Yes";
+		this.yesButton.Click += new EventHandler(this.yesButton_Click);
 		// noButton
 		this.noButton.Location = new Point(284, 96);
 		this.noButton.Name = "noButton";
 		this.noButton.Size = new Size(84, 28);
 		this.noButton.TabIndex = 4;
 		this.noButton.Text = "No";
+		this.noButton.Click += new EventHandler(this.noButton_Click);
 		// ConfirmationForm
 		this.ClientSize = new Size(380, 136);
 		this.Controls.Add(this.iconPictureBox);

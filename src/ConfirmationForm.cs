@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.ComponentModel;
@@ -36,5 +37,16 @@ public sealed partial class ConfirmationForm : Form
 			this.components.Dispose();
 		}
 		base.Dispose(disposing);
+	}
+
+	private void yesButton_Click(object sender, EventArgs e)
+	{
+		this.confirmed = true;
+		this.DialogResult = DialogResult.Yes;
+	}
+
+	private void noButton_Click(object sender, EventArgs e)
+	{
+		this.DialogResult = DialogResult.No;
 	}
 }

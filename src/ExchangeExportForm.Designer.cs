@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -70,6 +71,7 @@ partial class ExchangeExportForm
 		this.folderTree.Name = "folderTree";
 		this.folderTree.Size = new Size(260, 516);
 		this.folderTree.TabIndex = 0;
+		this.folderTree.AfterSelect += new TreeViewEventHandler(this.folderTree_AfterSelect);
 		// groupBox1
 		this.groupBox1.Controls.Add(this.radioButton1);
 		this.groupBox1.Controls.Add(this.radioButton2);
@@ -160,6 +162,7 @@ partial class ExchangeExportForm
 		this.button3.Size = new Size(92, 26);
 		this.button3.TabIndex = 2;
 		this.button3.Text = "Browse...";
+		this.button3.Click += new EventHandler(this.button3_Click);
 		// checkBox2
 		this.checkBox2.AutoSize = true;
 		this.checkBox2.Location = new Point(24, 264);
@@ -254,12 +257,14 @@ partial class ExchangeExportForm
 		this.button1.Size = new Size(88, 28);
 		this.button1.TabIndex = 5;
 		this.button1.Text = "Export";
+		this.button1.Click += new EventHandler(this.button1_Click);
 		// button2
 		this.button2.Location = new Point(440, 476);
 		this.button2.Name = "button2";
 		this.button2.Size = new Size(88, 28);
 		this.button2.TabIndex = 6;
 		this.button2.Text = "Cancel";
+		this.button2.Click += new EventHandler(this.button2_Click);
 		// imageList
 		this.imageList.ColorDepth = ColorDepth.Depth32Bit;
 		this.imageList.ImageSize = new Size(16, 16);
@@ -270,6 +275,7 @@ partial class ExchangeExportForm
 		this.Name = "ExchangeExportForm";
 		this.StartPosition = FormStartPosition.CenterParent;
 		this.Text = "Export from Exchange";
+		this.Load += new EventHandler(this.ExchangeExportForm_Load);
 		this.splitContainer.Panel1.ResumeLayout(false);
 		this.splitContainer.Panel2.ResumeLayout(false);
 		this.splitContainer.Panel2.PerformLayout();

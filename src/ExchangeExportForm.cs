@@ -147,4 +147,42 @@ public sealed partial class ExchangeExportForm : Form
 		}
 		return copy;
 	}
+
+	private void ExchangeExportForm_Load(object sender, EventArgs e)
+	{
+		this.groupBox2.Enabled = this.enableFilters;
+	}
+
+	private void folderTree_AfterSelect(object sender, TreeViewEventArgs e)
+	{
+		FolderNode folderNode = e.Node as FolderNode;
+		this.selectedFolder = folderNode != null ? folderNode.Folder : null;
+	}
+
+	private void button3_Click(object sender, EventArgs e)
+	{
+		if (this.folderBrowserDialog.ShowDialog(this) == DialogResult.OK)
+		{
+			this.textBox1.Text = this.folderBrowserDialog.SelectedPath;
+		}
+	}
+
+	private void button1_Click(object sender, EventArgs e)
+	{
+		this.exportSettings = new ExportSettings();
+		this.exportSettings.Folder = this.selectedFolder;
+		this.exportSettings.OutputPath = this.textBox1.Text;
+		if (this.checkBox1.Checked)
+		{
+			this.exportSettings.StartDate = this.dateTimePicker1.Value;
+			this.exportSettings.EndDate = this.dateTimePicker2.Value;
+		}
+		this.exportStarted = true;
+		this.DialogResult = DialogResult.OK;
+	}
+
+	private void button2_Click(object sender, EventArgs e)
+	{
+		this.DialogResult = DialogResult.Cancel;
+	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -52,18 +53,23 @@ partial class ExportForm
 		this.radioButton1.Name = "radioButton1";
 		this.radioButton1.TabIndex = 1;
 		this.radioButton1.Text = "PST";
+		this.radioButton1.CheckedChanged += new EventHandler(this.radioButton_CheckedChanged);
+		// Checked after the handler is attached, so the default file type is chosen too.
+		this.radioButton1.Checked = true;
 		// radioButton2
 		this.radioButton2.AutoSize = true;
 		this.radioButton2.Location = new Point(220, 24);
 		this.radioButton2.Name = "radioButton2";
 		this.radioButton2.TabIndex = 2;
 		this.radioButton2.Text = "EML";
+		this.radioButton2.CheckedChanged += new EventHandler(this.radioButton_CheckedChanged);
 		// radioButton3
 		this.radioButton3.AutoSize = true;
 		this.radioButton3.Location = new Point(340, 24);
 		this.radioButton3.Name = "radioButton3";
 		this.radioButton3.TabIndex = 3;
 		this.radioButton3.Text = "MSG";
+		this.radioButton3.CheckedChanged += new EventHandler(this.radioButton_CheckedChanged);
 		// groupBox2
 		this.groupBox2.Controls.Add(this.pathTextBox);
 		this.groupBox2.Controls.Add(this.browseButton);
@@ -86,6 +92,7 @@ partial class ExportForm
 		this.browseButton.Size = new Size(90, 26);
 		this.browseButton.TabIndex = 1;
 		this.browseButton.Text = "Browse...";
+		this.browseButton.Click += new EventHandler(this.browseButton_Click);
 		// extraButton
 		this.extraButton.Location = new Point(448, 21);
 		this.extraButton.Name = "extraButton";
@@ -104,12 +111,14 @@ partial class ExportForm
 		this.button1.Size = new Size(88, 28);
 		this.button1.TabIndex = 3;
 		this.button1.Text = "OK";
+		this.button1.Click += new EventHandler(this.button1_Click);
 		// button2
 		this.button2.Location = new Point(524, 204);
 		this.button2.Name = "button2";
 		this.button2.Size = new Size(88, 28);
 		this.button2.TabIndex = 4;
 		this.button2.Text = "Cancel";
+		this.button2.Click += new EventHandler(this.button2_Click);
 		// ExportForm
 		this.ClientSize = new Size(624, 244);
 		this.Controls.Add(this.headingLabel);

@@ -1,4 +1,5 @@
 #define TRACE
+using System;
 using System.Drawing;
 using System.Diagnostics;
 using System.Windows.Forms;
@@ -65,5 +66,33 @@ public sealed partial class ExportForm : Form
 			this.components.Dispose();
 		}
 		base.Dispose(disposing);
+	}
+
+	private void radioButton_CheckedChanged(object sender, EventArgs e)
+	{
+		RadioButton radioButton = (RadioButton)sender;
+		if (radioButton.Checked)
+		{
+			this.fileType = radioButton.Text;
+		}
+	}
+
+	private void browseButton_Click(object sender, EventArgs e)
+	{
+		if (this.folderBrowserDialog.ShowDialog(this) == DialogResult.OK)
+		{
+			this.pathTextBox.Text = this.folderBrowserDialog.SelectedPath;
+		}
+	}
+
+	private void button1_Click(object sender, EventArgs e)
+	{
+		this.outputPath = this.pathTextBox.Text;
+		this.DialogResult = DialogResult.OK;
+	}
+
+	private void button2_Click(object sender, EventArgs e)
+	{
+		this.DialogResult = DialogResult.Cancel;
 	}
 }

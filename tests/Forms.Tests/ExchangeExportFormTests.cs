@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using Aspose.Email.Clients.Exchange;
 using Xunit;
@@ -44,6 +45,56 @@ public class ExchangeExportFormTests
 			Assert.Equal("Root", shown.Text);
 			Assert.Equal("Child", shown.Nodes[0].Text);
 			Assert.Single(tree.Nodes[0].Nodes);
+		}
+	}
+
+
+	[Fact]
+	public void ExportHandsBackFolderPathAndDatesOnlyWhenTheDateFilterIsTicked()
+	{
+		FolderNode source;
+		using (ExchangeExportForm form = new ExchangeExportForm(FolderTree(out source), ResourceStrings.GetString(-1839638467), true))
+		{
+			form.Show();
+			Assert.True(FormDriver.Control<GroupBox>(form, "groupBox2").Enabled);
+			TreeView folderTree = FormDriver.Control<TreeView>(form, "folderTree");
+			folderTree.SelectedNode = folderTree.Nodes[0].Nodes[1];
+			FormDriver.Control<TextBox>(form, "textBox1").Text = "/tmp/out";
+			FormDriver.Control<CheckBox>(form, "checkBox1").Checked = true;
+			FormDriver.Control<DateTimePicker>(form, "dateTimePicker1").Value = new DateTime(2024, 1, 2);
+			FormDriver.Control<DateTimePicker>(form, "dateTimePicker2").Value = new DateTime(2024, 3, 4);
+			FormDriver.Click(form, "button1");
+			ExportSettings settings = FormDriver.Field<ExportSettings>(form, "exportSettings");
+			Assert.Equal(DialogResult.OK, form.DialogResult);
+			Assert.True(FormDriver.Field<bool>(form, "exportStarted"));
+			Assert.Same(((FolderNode)source.Nodes[1]).Folder, settings.Folder);
+			Assert.Equal("/tmp/out", settings.OutputPath);
+			Assert.Equal(new DateTime(2024, 1, 2), settings.StartDate.Value.Date);
+			Assert.Equal(new DateTime(2024, 3, 4), settings.EndDate.Value.Date);
+		}
+		using (ExchangeExportForm form = new ExchangeExportForm(FolderTree(out source), ResourceStrings.GetString(-1839638467), false))
+		{
+			form.Show();
+			Assert.False(FormDriver.Control<GroupBox>(form, "groupBox2").Enabled);
+			FormDriver.Click(form, "button1");
+			ExportSettings settings = FormDriver.Field<ExportSettings>(form, "exportSettings");
+			Assert.Null(settings.Folder);
+			Assert.Null(settings.StartDate);
+			Assert.Null(settings.EndDate);
+		}
+	}
+
+	[Fact]
+	public void CancelAnswersCancelWithoutStartingTheExport()
+	{
+		TreeView tree = new TreeView();
+		tree.Nodes.Add("Root");
+		using (ExchangeExportForm form = new ExchangeExportForm(tree, "other", true))
+		{
+			form.Show();
+			FormDriver.Click(form, "button2");
+			Assert.Equal(DialogResult.Cancel, form.DialogResult);
+			Assert.False(FormDriver.Field<bool>(form, "exportStarted"));
 		}
 	}
 }

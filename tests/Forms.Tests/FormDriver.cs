@@ -31,12 +31,16 @@ internal static class FormDriver
 	}
 
 	/// <summary>
-	/// Pumps messages until the condition holds; message boxes that open meanwhile are closed,
-	/// and the text they showed is returned.
+	/// The text of each message box that the last PumpUntil closed.
 	/// </summary>
-	public static List<string> PumpUntil(Func<bool> done)
+	public static readonly List<string> ShownMessages = new List<string>();
+
+	/// <summary>
+	/// Pumps messages until the condition holds; message boxes that open meanwhile are closed.
+	/// </summary>
+	public static void PumpUntil(Func<bool> done)
 	{
-		List<string> shown = new List<string>();
+		ShownMessages.Clear();
 		using (System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer())
 		{
 			closer.Interval = 50;
@@ -44,7 +48,7 @@ internal static class FormDriver
 			{
 				foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
 				{
-					shown.Add(string.Join("\n", box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box))));
+					ShownMessages.Add(string.Join("\n", box.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => f.FieldType == typeof(string)).Select(f => (string)f.GetValue(box))));
 					box.Close();
 				}
 			};
@@ -57,6 +61,5 @@ internal static class FormDriver
 				Thread.Sleep(10);
 			}
 		}
-		return shown;
 	}
 }
