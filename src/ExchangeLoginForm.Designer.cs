@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -62,6 +63,7 @@ partial class ExchangeLoginForm
 		this.loginButton.Size = new Size(92, 28);
 		this.loginButton.TabIndex = 7;
 		this.loginButton.Text = "Login";
+		this.loginButton.Click += new EventHandler(this.loginButton_Click);
 		// ExchangeLoginForm
 		this.AcceptButton = this.loginButton;
 		this.ClientSize = new Size(440, 224);

@@ -1,4 +1,5 @@
 #define TRACE
+using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.ComponentModel;
@@ -75,5 +76,48 @@ public sealed partial class ExchangeLoginForm : Form
 		this.textBox3.Enabled = !busy;
 		this.loginButton.Enabled = !busy;
 		this.Cursor = busy ? Cursors.WaitCursor : Cursors.Default;
+	}
+
+	private void loginButton_Click(object sender, EventArgs e)
+	{
+		this.SetBusy(true);
+		string mailboxUri = this.textBox1.Text;
+		string user = this.textBox2.Text;
+		string password = this.textBox3.Text;
+		this.loginThread = new Thread(() => this.Login(mailboxUri, user, password));
+		this.loginThread.IsBackground = true;
+		this.loginThread.Start();
+	}
+
+	/// <summary>
+	/// Runs on loginThread; the outcome goes back to the form's thread.
+	/// </summary>
+	private void Login(string mailboxUri, string user, string password)
+	{
+		try
+		{
+			this.client = EWSClient.GetEWSClient(mailboxUri, user, password);
+			this.userName = user;
+			this.loggedIn = true;
+			this.BeginInvoke(new MethodInvoker(this.LoginSucceeded));
+		}
+		catch (WebException ex)
+		{
+			LoginFailure failure = new LoginFailure();
+			failure.Error = ex;
+			failure.Form = this;
+			this.BeginInvoke(new Action<LoginFailure>(ExchangeLoginForm.ShowLoginFailure), failure);
+		}
+	}
+
+	private void LoginSucceeded()
+	{
+		this.DialogResult = DialogResult.OK;
+	}
+
+	private static void ShowLoginFailure(LoginFailure failure)
+	{
+		MessageBox.Show(failure.Form, failure.Error.Message, failure.Form.Text);
+		failure.Form.SetBusy(false);
 	}
 }
