@@ -1,6 +1,8 @@
 using System.Collections.ObjectModel;
 using CommunityToolkit.Mvvm.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
+using SignInService;
+using System.Threading.Tasks;
 
 namespace MelveRix.ViewModels
 {
@@ -24,8 +26,12 @@ namespace MelveRix.ViewModels
         [ObservableProperty] private string targetMailbox;
 
         [RelayCommand]
-        private void Login()
-        {            
+        private async Task Login()
+        {
+            IsBusy = true;
+            // The sign-in refuses an empty mailbox, which leaves IsLoggedIn false.
+            IsLoggedIn = await MailboxSignIn.SignInAsync(SelectedServer, TargetMailbox);
+            IsBusy = false;
         }
 
         public ServerLoginWindowViewModel()

@@ -1,0 +1,8 @@
+namespace MelveRix.Helpers.Enums
+{
+    public enum DestinationMailboxType
+    {
+        Pst,
+        Mbox
+    }
+}
