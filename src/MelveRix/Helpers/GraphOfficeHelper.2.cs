@@ -43,7 +43,9 @@ namespace MelveRix.Helpers
                         ? BodyType.Html
                         : BodyType.Text,
 
-                    Content = message.BodyHtml ?? message.Body ?? string.Empty
+                    Content = !string.IsNullOrEmpty(message.BodyHtml)
+                        ? message.BodyHtml
+                        : message.Body ?? string.Empty
                 },
 
                 ToRecipients = GetRecipients(message, MapiRecipientType.MAPI_TO)
