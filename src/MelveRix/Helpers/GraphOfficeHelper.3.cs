@@ -267,6 +267,14 @@ public partial class GraphOfficeHelper : IDisposable
                 }
                 // The channel is complete at this point. This sends the last partial batch.
                 await BatchMsgList();
+                // Retries queued after the writer completed can no longer be sent; they are marked
+                // failed with their folder id so the failed-message path retries them.
+                while (_retryQueue.TryDequeue(out var late))
+                {
+                    Interlocked.Increment(ref failed);
+                    tracker.MarkAsProcessed(late.entryId, "F", late.folderEntryId);
+                    Log($"[RETRY-LATE] Marked failed after the channel closed: Entry Id: {late.entryId}, Folder Id: {late.folderEntryId}, Index: {late.index} in folder '{late.folderName}'");
+                }
             }
             catch (Exception ex)
             {
@@ -307,68 +315,74 @@ public partial class GraphOfficeHelper : IDisposable
 
         var producerTask = Task.Run(async () =>
         {
-            var skipped = 0;
-            foreach (var item in messages)
+            try
             {
-                token.ThrowIfCancellationRequested();
-                var mapiMessage = MapiMessage.FromMailMessage(item);
-                var entryId = item.MessageId;
+                var skipped = 0;
+                foreach (var item in messages)
+                {
+                    token.ThrowIfCancellationRequested();
+                    var mapiMessage = MapiMessage.FromMailMessage(item);
+                    var entryId = item.MessageId;
 
-                /// Idempotency
-                if (viewModel.IsIncrementalChecked && tracker.HasMigrated(entryId))
-                {
-                    // Idempotency: a message the tracker already recorded is marked "K" and not
-                    // posted again.
-                    Interlocked.Increment(ref alreadyMigrated);
-                    tracker.MarkAsProcessed(entryId, "K");
-                    continue;
-                }
-                if (viewModel.IsDateFilterChecked)
-                {
-                    var emailDate = mapiMessage.DeliveryTime;
-                    if (emailDate < viewModel.StartDate || emailDate > viewModel.EndDate)
+                    /// Idempotency
+                    if (viewModel.IsIncrementalChecked && tracker.HasMigrated(entryId))
                     {
-                        Interlocked.Increment(ref skipped);
+                        // Idempotency: a message the tracker already recorded is marked "K" and not
+                        // posted again.
+                        Interlocked.Increment(ref alreadyMigrated);
+                        tracker.MarkAsProcessed(entryId, "K");
                         continue;
                     }
+                    if (viewModel.IsDateFilterChecked)
+                    {
+                        var emailDate = mapiMessage.DeliveryTime;
+                        if (emailDate < viewModel.StartDate || emailDate > viewModel.EndDate)
+                        {
+                            Interlocked.Increment(ref skipped);
+                            continue;
+                        }
+                    }
+
+                    var requestSize = EstimateMessageRequestSize(mapiMessage);
+                    filenameIndex++;
+                    await ChannelGlobal.Writer.WriteAsync((mapiMessage, requestSize, entryId, _targetFolderId, folderName, filenameIndex, 0), token);
                 }
 
-                var requestSize = EstimateMessageRequestSize(mapiMessage);
-                filenameIndex++;
-                await ChannelGlobal.Writer.WriteAsync((mapiMessage, requestSize, entryId, _targetFolderId, folderName, filenameIndex, 0), token);
-            }
-
-            // Retries queued during reading are pushed once, with no attempt check. The passes
-            // below apply the six-attempt ceiling.
-            while (_retryQueue.TryDequeue(out var item))
-            {
-                await ChannelGlobal.Writer.WriteAsync(item, token);
-            }
-
-            // At most two retry passes run, 150 ms apart. The loop stops at the first pass that
-            // finds the queue empty.
-            for (int retryPass = 0; retryPass < 2; retryPass++)
-            {
-                bool retry = false;
+                // Retries queued during reading are pushed once, with no attempt check. The passes
+                // below apply the six-attempt ceiling.
                 while (_retryQueue.TryDequeue(out var item))
                 {
-                    retry = true;
-                    if (item.attempt >= 6)
-                    {
-                        Interlocked.Increment(ref failed);
-                        tracker.MarkAsProcessed(item.entryId, "F");
-                        Log($"[RETRY-LIMIT] Dropping message after {item.attempt} attempts: Entry Id: {item.entryId}, Folder Id: {item.folderEntryId}, Index: {item.index} in folder '{item.folderName}'");
-                        continue;
-                    }
                     await ChannelGlobal.Writer.WriteAsync(item, token);
                 }
-                if (!retry)
-                    break;
-                await Task.Delay(150, token);
+
+                // At most two retry passes run, 150 ms apart. The loop stops at the first pass that
+                // finds the queue empty.
+                for (int retryPass = 0; retryPass < 2; retryPass++)
+                {
+                    bool retry = false;
+                    while (_retryQueue.TryDequeue(out var item))
+                    {
+                        retry = true;
+                        if (item.attempt >= 6)
+                        {
+                            Interlocked.Increment(ref failed);
+                            tracker.MarkAsProcessed(item.entryId, "F");
+                            Log($"[RETRY-LIMIT] Dropping message after {item.attempt} attempts: Entry Id: {item.entryId}, Folder Id: {item.folderEntryId}, Index: {item.index} in folder '{item.folderName}'");
+                            continue;
+                        }
+                        await ChannelGlobal.Writer.WriteAsync(item, token);
+                    }
+                    if (!retry)
+                        break;
+                    await Task.Delay(150, token);
+                }
             }
-            // The writer is completed here, after the retry passes, so that the consumer can
-            // finish.
-            ChannelGlobal.Writer.TryComplete();
+            finally
+            {
+                // The writer is completed in finally, after the retry passes, so that the consumer
+                // can finish even if the producer throws or is cancelled.
+                ChannelGlobal.Writer.TryComplete();
+            }
         }, token);
 
         var consumerTask = Task.Run(async () =>
@@ -467,8 +481,15 @@ public partial class GraphOfficeHelper : IDisposable
                     currentBytes += requestBytes;
                 }
             }
-            // This sends whatever is left once the channel has completed.
+            // This sends whatever is left once the channel has completed, then marks failed the
+            // retries queued too late to be sent, as the node path does.
             await BatchMsgList();
+            while (_retryQueue.TryDequeue(out var late))
+            {
+                Interlocked.Increment(ref failed);
+                tracker.MarkAsProcessed(late.entryId, "F", late.folderEntryId);
+                Log($"[RETRY-LATE] Marked failed after the channel closed: Entry Id: {late.entryId}, Folder Id: {late.folderEntryId}, Index: {late.index} in folder '{late.folderName}'");
+            }
         }, token);
 
         await Task.WhenAll(producerTask, consumerTask);

@@ -150,7 +150,7 @@ namespace MelveRix.Helpers
                                 ++success
                                     ;
                                 // UPDATE PROGRESS SUCCESS
-                                await Dispatcher.UIThread.InvokeAsync(() => { history.retryFailedCount++; }, DispatcherPriority.Background, token);
+                                await Dispatcher.UIThread.InvokeAsync(() => { history.RetryFailedCount++; }, DispatcherPriority.Background, token);
 
                                 tracker.ClearFailedMessagesAfterSuccess(item.Id);
                             }
@@ -184,6 +184,14 @@ namespace MelveRix.Helpers
             }
             // FLUSH FINAL REMAINING BATCH
             await FlushBatchAsync();
+            // Retries queued after the producer completed the writer can no longer be sent; they
+            // are marked failed with their folder id so the failed-message path retries them.
+            while (_retryQueue.TryDequeue(out var late))
+            {
+                Interlocked.Increment(ref failed);
+                tracker.MarkAsProcessed(late.Id, "F", late.folderId);
+                Log($"[RETRY-LATE] Marked failed after the channel closed: Entry Id: {late.Id}, Folder Id: {late.folderId}, Index: {late.index} in folder '{late.folderName}'");
+            }
 
             async Task FlushBatchAsync()
             {
