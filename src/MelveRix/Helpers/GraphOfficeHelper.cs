@@ -71,12 +71,13 @@ namespace MelveRix.Helpers
                 BatchResponseContentCollection? batchResponse = null;
                 try
                 {
-                    // Any exception from the batch post is swallowed here and handled as a null
-                    // response, which re-queues the whole batch below rather than reaching the
-                    // outer catch.
+                    // Any exception from the batch post but cancellation is swallowed here and
+                    // handled as a null response, which re-queues the whole batch below rather than
+                    // reaching the outer catch.
                     batchResponse = await ExecuteWithRetryAsync(() => this._graphClient.Batch.PostAsync(batchRequestContentCollection, token),
                         "PostBatchRequest", token).ConfigureAwait(false);
                 }
+                catch (OperationCanceledException) { throw; }
                 catch { }
 
                 if (batchResponse == null)
@@ -197,6 +198,11 @@ namespace MelveRix.Helpers
                             continue;
                         }
                     }
+                    catch (OperationCanceledException)
+                    {
+                        // Cancellation stops the loop; the outer catch rethrows it to the caller.
+                        throw;
+                    }
                     catch (Exception ex)
                     {
                         // Any other exception marks the message as failed with its folder id so it
@@ -298,6 +304,7 @@ namespace MelveRix.Helpers
                     batchResponse = await ExecuteWithRetryAsync(() => this._graphClient.Batch.PostAsync(batchRequestContentCollection, token),
                         "PostBatchRequest", token).ConfigureAwait(false);
                 }
+                catch (OperationCanceledException) { throw; }
                 catch { }
 
                 if (batchResponse == null)
@@ -371,11 +378,10 @@ namespace MelveRix.Helpers
 
                         if (hasAttachments)
                         {
-                            // Only the first attachment with empty binary data is passed on, so at
-                            // most one attachment is uploaded per retried message; it may be null
-                            // when every attachment has data.
-                            var attachment = mapi.Attachments.FirstOrDefault(a => a.BinaryData == null || a.BinaryData.Length == 0);
-                            await UploadFailedAttachmentsAsync(messageResponse.Id, attachment, entryId, history, tracker, token);
+                            // Each non-inline attachment with data is uploaded, as
+                            // UploadMessageAttachmentsAsync does for a first migration.
+                            foreach (var attachment in mapi.Attachments.Where(a => a.BinaryData != null && a.BinaryData.Length > 0 && !a.IsInline))
+                                await UploadFailedAttachmentsAsync(messageResponse.Id, attachment, entryId, history, tracker, token);
                         }
 
                         tracker.MarkAsProcessed(entryId, "S");
@@ -404,6 +410,10 @@ namespace MelveRix.Helpers
                             _retryQueue.Enqueue((mapi, estimatedBytes, entryId, folderId, folderName, idx, attempt + 1));
                             continue;
                         }
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        throw;
                     }
                     catch (Exception ex)
                     {
@@ -473,7 +483,7 @@ namespace MelveRix.Helpers
                     if (attachment.BinaryData.Length > SimpleAttachmentMaxBytes)
                     {
                         // Use chunked upload
-                        await UploadLargeAttachmentAsync(viewModel.UserEmail, messageId, entryId, attachment, tracker, token)
+                        await UploadLargeAttachmentAsync(viewModel.TargetMailbox, messageId, entryId, attachment, tracker, token)
                            .ConfigureAwait(false);
                     }
                     else
@@ -496,104 +506,118 @@ namespace MelveRix.Helpers
         /// Uploads attachments that previously failed (EntryId + AttachNum), re-reads attachments from MBOX/EML
         public async Task UploadFailedAttachmentsAsync(Models.HistoryInfo history, IncrementalHelper tracker, CancellationToken token)
         {
-            // The flag is reset on both normal exits; an exception from cancellation leaves it
-            // set.
+            // The flag is reset in finally, so a cancelled or failed retry does not leave the
+            // history in a processing state.
             history.IsFailedAttachmentProcessing = true;
 
-            var failedItems = tracker.EnumerateFailedAttachments().ToList();
-            if (failedItems.Count == 0)
+            try
             {
-                Log("No failed attachments found for retry.");
-                history.IsFailedAttachmentProcessing = false;
-                return;
-            }
-
-            int success = 0, failed = 0;
-
-            foreach (var (entryId, entry) in failedItems)
-            {
-                token.ThrowIfCancellationRequested();
-                // Entries are expected as colon-separated fields where field 1 is the folder id
-                // and field 2 the attachment number; fewer than three fields are skipped without
-                // counting as failed.
-                var parts = entry.Split(':');
-                if (parts.Length < 3)
+                var failedItems = tracker.EnumerateFailedAttachments().ToList();
+                if (failedItems.Count == 0)
                 {
-                    Log($"[SKIP] Invalid failed attachment entry: {entry}");
-                    continue;
+                    Log("No failed attachments found for retry.");
+                    history.IsFailedAttachmentProcessing = false;
+                    return;
                 }
 
-                var folderId = parts[1];
-                var attNum = parts[2];
+                int success = 0, failed = 0;
 
-                MapiMessage? message = null;
-                try
+                foreach (var (entryId, entry) in failedItems)
                 {
-                    // An entry id with a colon is read as an MBOX path plus position; otherwise it
-                    // must be the path of an EML file itself.
-                    var segments = entryId.Split(":");
-
-                    // Case 1: MBOX-style EntryId (file:offset)
-                    if (segments.Length > 1 && !string.IsNullOrWhiteSpace(entryId) && File.Exists(segments[0]))
+                    token.ThrowIfCancellationRequested();
+                    // Entries are expected as colon-separated fields where field 1 is the folder id
+                    // and field 2 the attachment number; fewer than three fields are skipped without
+                    // counting as failed.
+                    var parts = entry.Split(':');
+                    if (parts.Length < 3)
                     {
-                        using var fs = new FileStream(segments[0], FileMode.Open, FileAccess.Read);
-                        using var reader = Aspose.Email.Storage.Mbox.MboxStorageReader.CreateReader(fs, new Aspose.Email.Storage.Mbox.MboxLoadOptions());
-                        message = MapiMessage.FromMailMessage(reader.ExtractMessage(entryId, new Aspose.Email.EmlLoadOptions()));
-                    }
-                    // Case 2: EML file
-                    else if (!string.IsNullOrWhiteSpace(entryId) && File.Exists(entryId))
-                    {
-                        message = MapiMessage.Load(entryId);
-                    }
-                    else
-                    {
-                        // Entries whose source file no longer exists are skipped without counting
-                        // as failed and stay in the tracker.
+                        Log($"[SKIP] Invalid failed attachment entry: {entry}");
                         continue;
                     }
-                }
-                catch (Exception ex)
-                {
-                    failed++;
-                    Log($"[ERROR] Failed to extract message for EntryId={entryId}: {ex.Message}");
-                    continue;
-                }
 
-                // Matches by the PR_ATTACH_NUM property compared as text with the stored number.
-                var attachment = message.Attachments.FirstOrDefault(a => a.Properties[MapiPropertyTag.PR_ATTACH_NUM].ToString() == attNum);
+                    var folderId = parts[1];
+                    var attNum = parts[2];
 
-                if (attachment == null)
-                {
-                    failed++;
-                    Log($"[ERROR] Attachment #{attNum} not found in message {message.Subject}");
-                    continue;
-                }
-
-                try
-                {
-                    // Upload the attachment to Office 365
-                    await UploadFailedAttachmentsAsync(folderId, attachment, entryId, history, tracker, token);
-
-                    // After success
-                    await Avalonia.Threading.Dispatcher.UIThread.InvokeAsync(() =>
+                    MapiMessage? message = null;
+                    try
                     {
-                        history.RetryAttachFailedCount++;
-                    }, Avalonia.Threading.DispatcherPriority.Background, token);
-                    // The tracker entry is cleared only after the upload returned without
-                    // throwing; a failed upload leaves it for the next run and is not added to the
-                    // failed count.
-                    tracker.ClearFailedAttachmentsAfterSuccess(entryId);
-                    success++;
-                    Log($"[RETRY-SUCCESS] Attachment {attachment.DisplayName ?? attNum} uploaded for EntryId={entryId}");
-                }
-                catch (Exception ex)
-                {
-                    Log($"[RETRY-FAIL] Could not upload attachment {attNum} for EntryId={entryId}: {ex.Message}");
-                }
-            }
+                        // An entry id with a colon is read as an MBOX path plus position, split at
+                        // the last colon so a drive letter stays in the path; otherwise it must be
+                        // the path of an EML file itself.
+                        var segments = entryId.Split(":");
+                        var mboxPath = string.Join(":", segments[..^1]);
 
-            Log($"[RETRY-ATTACHMENTS] Completed retry: success={success}, failed={failed}");
-            history.IsFailedAttachmentProcessing = false;
+                        // Case 1: MBOX-style EntryId (file:offset)
+                        if (segments.Length > 1 && !string.IsNullOrWhiteSpace(entryId) && File.Exists(mboxPath))
+                        {
+                            using var fs = new FileStream(mboxPath, FileMode.Open, FileAccess.Read);
+                            using var reader = Aspose.Email.Storage.Mbox.MboxStorageReader.CreateReader(fs, new Aspose.Email.Storage.Mbox.MboxLoadOptions());
+                            message = MapiMessage.FromMailMessage(reader.ExtractMessage(segments[^1], new Aspose.Email.EmlLoadOptions()));
+                        }
+                        // Case 2: EML file
+                        else if (!string.IsNullOrWhiteSpace(entryId) && File.Exists(entryId))
+                        {
+                            message = MapiMessage.Load(entryId);
+                        }
+                        else
+                        {
+                            // Entries whose source file no longer exists are skipped without counting
+                            // as failed and stay in the tracker.
+                            continue;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        failed++;
+                        Log($"[ERROR] Failed to extract message for EntryId={entryId}: {ex.Message}");
+                        continue;
+                    }
+
+                    // Matches by the PR_ATTACH_NUM property compared as text with the stored number.
+                    var attachment = message.Attachments.FirstOrDefault(a => a.Properties[MapiPropertyTag.PR_ATTACH_NUM].ToString() == attNum);
+
+                    if (attachment == null)
+                    {
+                        failed++;
+                        Log($"[ERROR] Attachment #{attNum} not found in message {message.Subject}");
+                        continue;
+                    }
+
+                    try
+                    {
+                        // Upload the attachment to Office 365
+                        await UploadFailedAttachmentsAsync(folderId, attachment, entryId, history, tracker, token);
+
+                        // After success
+                        await Avalonia.Threading.Dispatcher.UIThread.InvokeAsync(() =>
+                        {
+                            history.RetryAttachFailedCount++;
+                        }, Avalonia.Threading.DispatcherPriority.Background, token);
+                        // The tracker entry is cleared only after the upload returned without
+                        // throwing; a failed upload leaves it for the next run and is added to the
+                        // failed count.
+                        tracker.ClearFailedAttachmentsAfterSuccess(entryId);
+                        success++;
+                        Log($"[RETRY-SUCCESS] Attachment {attachment.DisplayName ?? attNum} uploaded for EntryId={entryId}");
+                    }
+                    catch (OperationCanceledException)
+                    {
+                        throw;
+                    }
+                    catch (Exception ex)
+                    {
+                        failed++;
+                        Log($"[RETRY-FAIL] Could not upload attachment {attNum} for EntryId={entryId}: {ex.Message}");
+                    }
+                }
+
+                Log($"[RETRY-ATTACHMENTS] Completed retry: success={success}, failed={failed}");
+                history.IsFailedAttachmentProcessing = false;
+            }
+            finally
+            {
+                history.IsFailedAttachmentProcessing = false;
+            }
         }
     }
 }
