@@ -1,4 +1,3 @@
-#define TRACE
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.ComponentModel;

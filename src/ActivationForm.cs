@@ -1,4 +1,3 @@
-#define TRACE
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
@@ -16,11 +15,6 @@ public sealed partial class ActivationForm : Form
 		public ActivationForm Form;
 
 		public string Key;
-
-		[DebuggerNonUserCode]
-		public ActivationState()
-		{
-		}
 	}
 
 	/// <summary>
@@ -31,11 +25,6 @@ public sealed partial class ActivationForm : Form
 		public ActivationResult Result;
 
 		public ActivationState State;
-
-		[DebuggerNonUserCode]
-		public ActivationRequest()
-		{
-		}
 	}
 
 	private IContainer components;

@@ -104,7 +104,7 @@ public sealed partial class ExchangeExportForm : Form
 			// Only the first root is copied; an empty source tree throws
 			// ArgumentOutOfRangeException. A copy is needed because a TreeNode can belong to only
 			// one TreeView.
-			this.folderTree.Nodes.Add((TreeNode)this.CloneFolderNode((FolderNode)(object)sourceTree.Nodes[0]));
+			this.folderTree.Nodes.Add(this.CloneFolderNode((FolderNode)sourceTree.Nodes[0]));
 		}
 		else
 		{

@@ -1,4 +1,3 @@
-#define TRACE
 using System;
 using System.Diagnostics;
 using System.Windows.Forms;
@@ -17,11 +16,6 @@ public sealed partial class ExchangeLoginForm : Form
 		public WebException Error;
 
 		public ExchangeLoginForm Form;
-
-		[DebuggerNonUserCode]
-		public LoginFailure()
-		{
-		}
 	}
 
 	private IEWSClient client;

@@ -1,4 +1,3 @@
-#define TRACE
 using System;
 using System.Drawing;
 using System.Diagnostics;
