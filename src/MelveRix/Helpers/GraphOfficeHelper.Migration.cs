@@ -159,15 +159,15 @@ public partial class GraphOfficeHelper : IDisposable
                 // Sends the pending batch and adds its result to the counters. The finally block
                 // resets the list and the request and byte totals whether MigrateBatch succeeds or
                 // throws, so the next batch always starts empty.
-                async Task BatchMsgList()
+                async Task FlushBatchAsync()
                 {
                     if (batchList.Count == 0) return;
 
                     try
                     {
-                        var (count, total) = await MigrateBatch(batchList, tracker, token);
-                        Interlocked.Add(ref success, count);
-                        Interlocked.Add(ref failed, total);
+                        var (batchSuccess, batchFailed) = await MigrateBatch(batchList, tracker, token);
+                        Interlocked.Add(ref success, batchSuccess);
+                        Interlocked.Add(ref failed, batchFailed);
                     }
                     finally
                     {
@@ -191,7 +191,7 @@ public partial class GraphOfficeHelper : IDisposable
                         // producer's writes keep completing.
                         if (App.IsDemo && Volatile.Read(ref success) >= GraphBatchMaxRequests)
                         {
-                            await BatchMsgList();
+                            await FlushBatchAsync();
                             continue;
                         }
                         var requestBytes = item.RequestSize;
@@ -224,7 +224,7 @@ public partial class GraphOfficeHelper : IDisposable
                                     {
                                         viewModel.CurrentFolderName = item.folderName + "/" + (item.mapi.Subject ?? "No Subject");
                                         viewModel.ProgressValue++;
-                                    }, DispatcherPriority.Background, token); /// Progress update for single messages (no batching)
+                                    }, DispatcherPriority.Background, token); // Progress update for single messages (no batching)
                                 }
                                 else
                                 {
@@ -250,7 +250,7 @@ public partial class GraphOfficeHelper : IDisposable
                         // Close any pending batch before switching to heavy processing
                         if (requestBytes > heavyThreshold && batchList.Count > 0)
                         {
-                            await BatchMsgList();
+                            await FlushBatchAsync();
                         }
 
                         // The flush happens before the add, so a batch never holds more than
@@ -258,7 +258,7 @@ public partial class GraphOfficeHelper : IDisposable
                         // empty batch by itself.
                         if (currentRequests >= maxRequests || currentBytes + requestBytes > maxBatchBytes)
                         {
-                            await BatchMsgList();
+                            await FlushBatchAsync();
                         }
                         batchList.Add(item);
                         currentRequests++;
@@ -266,7 +266,7 @@ public partial class GraphOfficeHelper : IDisposable
                     }
                 }
                 // The channel is complete at this point. This sends the last partial batch.
-                await BatchMsgList();
+                await FlushBatchAsync();
                 // Retries queued after the writer completed can no longer be sent; they are marked
                 // failed with their folder id so the failed-message path retries them.
                 while (_retryQueue.TryDequeue(out var late))
@@ -303,14 +303,14 @@ public partial class GraphOfficeHelper : IDisposable
         });
         var filenameIndex = 0;
         int success = 0, failed = 0;
-        var BatchDelay = 150;
+        var batchDelay = 150;
         int maxSingleBytes = 4650 * 1024;
         int maxRequests = GraphBatchMaxRequests;
         int maxBatchBytes = GraphBatchMaxBytes;
 
         // An entry is matched only when it equals folderName exactly, and the text after its last
         // '|' is taken as the folder id. For example, "Inbox|AAMk" gives "AAMk".
-        var _targetFolderId = folders.FirstOrDefault(f => string.Equals(f, folderName))
+        var targetFolderId = folders.FirstOrDefault(f => string.Equals(f, folderName))
                                 .Split('|').Last();
 
         var producerTask = Task.Run(async () =>
@@ -324,7 +324,6 @@ public partial class GraphOfficeHelper : IDisposable
                     var mapiMessage = MapiMessage.FromMailMessage(item);
                     var entryId = item.MessageId;
 
-                    /// Idempotency
                     if (viewModel.IsIncrementalChecked && tracker.HasMigrated(entryId))
                     {
                         // Idempotency: a message the tracker already recorded is marked "K" and not
@@ -345,7 +344,7 @@ public partial class GraphOfficeHelper : IDisposable
 
                     var requestSize = EstimateMessageRequestSize(mapiMessage);
                     filenameIndex++;
-                    await ChannelGlobal.Writer.WriteAsync((mapiMessage, requestSize, entryId, _targetFolderId, folderName, filenameIndex, 0), token);
+                    await ChannelGlobal.Writer.WriteAsync((mapiMessage, requestSize, entryId, targetFolderId, folderName, filenameIndex, 0), token);
                 }
 
                 // Retries queued during reading are pushed once, with no attempt check. The passes
@@ -390,14 +389,14 @@ public partial class GraphOfficeHelper : IDisposable
             var batchList = new List<(MapiMessage mapi, int RequestSize, string entryId, string folderEntryId, string folderName, int index, int attempt)>();
             int currentRequests = 0, currentBytes = 0;
 
-            async Task BatchMsgList()
+            async Task FlushBatchAsync()
             {
                 if (batchList.Count == 0) return;
                 try
                 {
-                    var (count, total) = await MigrateBatch(batchList, tracker, token);
-                    Interlocked.Add(ref success, count);
-                    Interlocked.Add(ref failed, total);
+                    var (batchSuccess, batchFailed) = await MigrateBatch(batchList, tracker, token);
+                    Interlocked.Add(ref success, batchSuccess);
+                    Interlocked.Add(ref failed, batchFailed);
                 }
                 finally
                 {
@@ -406,8 +405,8 @@ public partial class GraphOfficeHelper : IDisposable
                     batchList = new List<(MapiMessage, int, string, string, string, int, int)>();
                     currentRequests = 0; currentBytes = 0;
                 }
-                if (BatchDelay > 0)
-                    await Task.Delay(BatchDelay, token);
+                if (batchDelay > 0)
+                    await Task.Delay(batchDelay, token);
             }
 
             while (await ChannelGlobal.Reader.WaitToReadAsync(token))
@@ -419,7 +418,7 @@ public partial class GraphOfficeHelper : IDisposable
                     // and ends the consumer at once.
                     if (App.IsDemo && Volatile.Read(ref success) >= GraphBatchMaxRequests)
                     {
-                        await BatchMsgList();
+                        await FlushBatchAsync();
                         return;
                     }
 
@@ -436,7 +435,7 @@ public partial class GraphOfficeHelper : IDisposable
                             {
                                 // The post uses the folder id resolved for this call, not
                                 // item.folderEntryId.
-                                return await _graphClient.Users[viewModel.TargetMailbox].MailFolders[_targetFolderId].Messages.PostAsync(
+                                return await _graphClient.Users[viewModel.TargetMailbox].MailFolders[targetFolderId].Messages.PostAsync(
                                     msg,
                                     cfg => cfg.Headers.Add("Idempotency-Key", item.entryId),
                                     cancellationToken: token);
@@ -474,7 +473,7 @@ public partial class GraphOfficeHelper : IDisposable
                     // flush here.
                     if (currentRequests >= maxRequests || currentBytes + requestBytes > maxBatchBytes)
                     {
-                        await BatchMsgList();
+                        await FlushBatchAsync();
                     }
                     batchList.Add(item);
                     currentRequests++;
@@ -483,7 +482,7 @@ public partial class GraphOfficeHelper : IDisposable
             }
             // This sends whatever is left once the channel has completed, then marks failed the
             // retries queued too late to be sent, as the node path does.
-            await BatchMsgList();
+            await FlushBatchAsync();
             while (_retryQueue.TryDequeue(out var late))
             {
                 Interlocked.Increment(ref failed);

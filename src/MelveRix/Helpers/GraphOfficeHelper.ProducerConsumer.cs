@@ -42,7 +42,7 @@ namespace MelveRix.Helpers
                     {
                         if (failedItem.RetryCount >= 6)
                         {
-                            System.Threading.Interlocked.Increment(ref failed);
+                            Interlocked.Increment(ref failed);
                             Log($"[RETRY-LIMIT] Dropping message after {failedItem.RetryCount} attempts: Entry Id: {failedItem.Id}, Folder Id: {failedItem.folderId}, Index: {failedItem.index} in folder '{failedItem.folderName}'");
                             continue;
                         }
@@ -57,7 +57,7 @@ namespace MelveRix.Helpers
                         if (mapiMessage.DeliveryTime < viewModel.StartDate ||
                             mapiMessage.DeliveryTime > viewModel.EndDate)
                         {
-                            System.Threading.Interlocked.Increment(ref skipped);
+                            Interlocked.Increment(ref skipped);
                             continue;
                         }
                     }
@@ -85,7 +85,7 @@ namespace MelveRix.Helpers
                         foundFailed = true;
                         if (failedItem.RetryCount >= 6)
                         {
-                            System.Threading.Interlocked.Increment(ref failed);
+                            Interlocked.Increment(ref failed);
                             Log($"[RETRY-LIMIT] Dropping message after {failedItem.RetryCount} attempts: Entry Id: {failedItem.Id}, Folder Id: {failedItem.folderId}, Index: {failedItem.index} in folder '{failedItem.folderName}'");
                             continue;
                         }
@@ -128,7 +128,7 @@ namespace MelveRix.Helpers
                         await FlushBatchAsync();
                         return;
                     }
-                    int itemSize = item.Item2;
+                    int itemSize = item.size;
                     // Route oversized or repeatedly failed messages to a single post
                     if (itemSize > maxSingleBytes || item.RetryCount >= 3)
                     {
@@ -147,8 +147,7 @@ namespace MelveRix.Helpers
                                 // The message is marked processed only after its attachments
                                 // upload without throwing.
                                 tracker.MarkAsProcessed(item.Id, "S");
-                                ++success
-                                    ;
+                                ++success;
                                 // UPDATE PROGRESS SUCCESS
                                 await Dispatcher.UIThread.InvokeAsync(() => { history.RetryFailedCount++; }, DispatcherPriority.Background, token);
 

@@ -84,9 +84,9 @@ namespace MelveRix.Helpers
                 {
                     // Nothing was confirmed, so every message goes back to the retry queue with
                     // its attempt raised; none is counted as success or failure.
-                    foreach (var kvp in requestIdToContext.Values)
+                    foreach (var item in requestIdToContext.Values)
                     {
-                        _retryQueue.Enqueue((kvp.Mapi, kvp.EstimatedBytes, kvp.EntryId, kvp.FolderId, kvp.FolderName, kvp.Index, kvp.Attempt + 1));
+                        _retryQueue.Enqueue((item.Mapi, item.EstimatedBytes, item.EntryId, item.FolderId, item.FolderName, item.Index, item.Attempt + 1));
                     }
                     return (success, failed);
                 }
@@ -246,9 +246,9 @@ namespace MelveRix.Helpers
 
                 // The whole prepared batch is re-queued, including items that may already have
                 // been handled in the loop above when the error came later.
-                foreach (var kvp in preparedBatch)
+                foreach (var item in preparedBatch)
                 {
-                    _retryQueue.Enqueue((kvp.Mapi, kvp.EstimatedBytes, kvp.EntryId, kvp.FolderId, kvp.FolderName, kvp.Index, kvp.Attempt + 1));
+                    _retryQueue.Enqueue((item.Mapi, item.EstimatedBytes, item.EntryId, item.FolderId, item.FolderName, item.Index, item.Attempt + 1));
                 }
             }
 
@@ -309,9 +309,9 @@ namespace MelveRix.Helpers
 
                 if (batchResponse == null)
                 {
-                    foreach (var kvp in requestIdToContext.Values)
+                    foreach (var item in requestIdToContext.Values)
                     {
-                        _retryQueue.Enqueue((kvp.Mapi, kvp.EstimatedBytes, kvp.EntryId, kvp.FolderId, kvp.FolderName, kvp.Index, kvp.Attempt + 1));
+                        _retryQueue.Enqueue((item.Mapi, item.EstimatedBytes, item.EntryId, item.FolderId, item.FolderName, item.Index, item.Attempt + 1));
                     }
                     return (success, failed);
                 }
@@ -450,9 +450,9 @@ namespace MelveRix.Helpers
                     Log("Batch post error (prebuilt): " + ex.Message);
                 }
 
-                foreach (var kvp in preparedBatch)
+                foreach (var item in preparedBatch)
                 {
-                    _retryQueue.Enqueue((kvp.Mapi, kvp.EstimatedBytes, kvp.EntryId, kvp.FolderId, kvp.FolderName, kvp.Index, kvp.Attempt + 1));
+                    _retryQueue.Enqueue((item.Mapi, item.EstimatedBytes, item.EntryId, item.FolderId, item.FolderName, item.Index, item.Attempt + 1));
                 }
             }
 
